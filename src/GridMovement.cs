@@ -124,6 +124,7 @@ public class GridMovement : MonoBehaviour
         {
             animator.SetBool("IsDead", true);
             isDead = true;
+            movement = Vector2.zero;
             rb.velocity = Vector2.zero;
             StartCoroutine(triggerGameOver());
         }
@@ -131,6 +132,8 @@ public class GridMovement : MonoBehaviour
         {
             Debug.Log("Hit the desired Area");
             canSetPoster = true;
+            // Redraws the highlight cleared on leaving; LateUpdate moves it if the target cell changed.
+            objectiveMap.SetTile(previous, interestTile);
         }
         else if (other.gameObject.tag == "Escape" && setPoster)
         {

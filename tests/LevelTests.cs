@@ -58,6 +58,8 @@ public class LevelTests
         var output = Run("Enemy", "RightArrow *74", "");
         Assert.StartsWith("scene 1 level | p1 0,0 IsDead=True |", output[1]);
         Assert.StartsWith("scene 2 game over |", output[2]);
+        // Dying while an arrow key is held stops the player where it died.
+        Assert.StartsWith("scene 1 level | p1 0.1,0 ", Run("RightArrow", "Enemy RightArrow *74")[1]);
     }
 
     [Fact]
